@@ -46,6 +46,20 @@ public class LauncherTests
     }
 
     [Fact]
+    public void StartOpensPortalInEdge()
+    {
+        string data = Temp();
+        string stubs = Path.GetFullPath(Path.Combine(Dir, "../../../../stubs"));
+        var p = Launch("", "ProgramFiles", stubs, "MONO_IOMAP", "all", "XDG_DATA_HOME", data);
+        Assert.True(p.WaitForExit(30000));
+        string output = p.StandardOutput.ReadToEnd();
+        string profile = Path.Combine(data, "OBRORO", "ECUStudioOnline", "Browserprofil");
+        Assert.Equal(0, p.ExitCode);
+        Assert.Contains("msedge --app=https://portal.example/ecu-studio/ --user-data-dir=" + profile + " --no-first-run --no-default-browser-check --disable-extensions", output);
+        Assert.True(Directory.Exists(profile));
+    }
+
+    [Fact]
     public void WithoutEdgeSaysSoAndExits1()
     {
         string data = Temp();
